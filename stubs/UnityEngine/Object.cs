@@ -135,6 +135,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
+        public T[] GetComponents<T>() => components.Where(c => c.IsAlive).OfType<T>().ToArray();
+
         public T[] GetComponentsInChildren<T>() => Descendants(true).SelectMany(g => g.components).Where(c => c.IsAlive).OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Descendants(bool activeOnly)
@@ -186,6 +188,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
     }
 
@@ -233,7 +237,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -255,6 +259,8 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform is null ? this : parentTransform.root;
+
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
