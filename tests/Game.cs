@@ -67,3 +67,23 @@ internal static class Game
         return Find<BattleSceneManager>();
     }
 }
+
+internal static class Fighting
+{
+    /// <summary>
+    /// Presses attack about three times a second until the condition holds.
+    /// </summary>
+    public static bool AttackUntil(System.Func<bool> condition, float seconds = 60)
+    {
+        for (var t = 0f; t < seconds; t += 0.35f)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Game.Do("click AttackButton");
+            Engine.Run(0.35f);
+        }
+        return condition();
+    }
+}

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 1 to 5: first launch, fighting, levelling up, death and floor progress, run from the host.
+/// </summary>
+public class BattleJobsTests
+{
+    private static int Alive => Object.FindObjectsOfType<Monster>().Count(m => m.CurrentHp > 0);
+
+    [Fact]
+    public void FirstLaunchPlaysTheOpeningThenStartsFloorOne()
+    {
+        Game.Start();
+        Assert.True(Game.Until(() => Game.Look.Contains("Message: 目覚めるのです、勇者よ")), Game.Look);
+        Assert.Contains("music: Main", Game.Look);
+        Assert.False(SaveDataUtility.HasSaveData());
+
+        Game.UntilBattle();
+        Assert.True(SaveDataUtility.HasSaveData());
+        var look = Game.Look;
+        foreach (var shown in new[] { "FloorName: 1階", "\"残り5体\"", "Level: レベル 1", "SoulPoint: 魂P 0", "Attack: 1", "Hp: 5", "hero HP 5/5", "music: Battle" })
+        {
+            Assert.Contains(shown, look);
+        }
+    }
+
+    [Fact]
+    public void AttacksKillMonstersForSoulPointsAndExperience()
+    {
+        var data = Game.Prepare();
+        Game.Save(5);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        var player = Game.Find<Player>();
+        var start = player.transform.position;
+        Assert.True(Game.Until(() => Object.FindObjectsOfType<Monster>().Any(m => Vector3.Distance(m.transform.position, player.transform.position) < 0.8f), 10));
+        Assert.NotEqual(start, player.transform.position);
+
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 1")), Game.Look);
+        Assert.Contains("\"残り4体\"", Game.Look);
+        Assert.Contains("pop-ups: +2", Game.Look);
+        var saved = SaveDataUtility.Load().PlayerParameter;
+        Assert.Equal((1, 2), (saved.CurrentSoulPoint, saved.Exp));
+
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 3")), Game.Look);
+        Assert.True(Game.Until(() => Alive == 3, 5), Game.Look);
+    }
+
+    [Fact]
+    public void ExperienceLevelsTheHeroUpToTheCap()
+    {
+        var data = Game.Prepare();
+        var save = Game.Save(1);
+        save.PlayerParameter.Exp = 30;
+        SaveDataUtility.Save(save);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Game.Until(() => Game.Look.Contains("LevelUpText: Lv.4"), 2), Game.Look);
+        Assert.Contains("AttackAdditional: +9", Game.Look);
+        Assert.True(Game.Until(() => Game.Look.Contains("Attack: 10"), 3), Game.Look);
+        Assert.Contains("Exp: 経験値 3/37", Game.Look);
+
+        data = Game.Prepare();
+        Game.Save(10);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 1")), Game.Look);
+        Assert.Contains("Exp: 経験値 217/217", Game.Look);
+        Assert.Equal(0, SaveDataUtility.Load().PlayerParameter.Exp);
+        Game.Do("click MenuButton");
+        Game.Do("wait 0.5");
+        Assert.Contains("button [RebirthButton] \"転生\" pressable", Game.Look);
+        Assert.True(GameObject.FindObjectsOfType<FingerView>().Where(f => f.name.EndsWith("Finger") && f.name != "NextFloorFinger").All(f => f.GetComponent<UnityEngine.UI.Image>().enabled));
+    }
+
+    [Fact]
+    public void MonstersHitBackAndADeadHeroStartsOverOnFloorOne()
+    {
+        var data = Game.Prepare();
+        Game.Save(2, 5, 1);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Game.Until(() => Game.Find<Player>().CurrentHp < 8, 20), Game.Look);
+        Assert.True(Game.Until(() => Game.Look.Contains("負けてしまったのですね"), 60), Game.Look);
+        Assert.Equal(1, StatisticsUtility.Load().deadCount);
+        Game.UntilBattle();
+        Assert.Contains("FloorName: 1階", Game.Look);
+        Assert.Contains("Level: レベル 2", Game.Look);
+        Assert.Contains("SoulPoint: 魂P 5", Game.Look);
+        Assert.Equal(0, SaveDataUtility.Load().FloorIndex);
+    }
+
+    [Fact]
+    public void FloorsAdvanceByButtonOrAutomaticallyAndBossFloorsEndWithTheBoss()
+    {
+        var data = Game.Prepare();
+        Game.Save(5);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.Equal("clicked 'NextFloorButton'", Game.Do("click NextFloorButton"));
+        Assert.Contains("AutoText: AUTO ON", Game.Look);
+        Assert.True(ConfigUtility.IsEnableAutoGo());
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("FloorName: 2階")), Game.Look);
+        Assert.Equal(1, SaveDataUtility.Load().FloorIndex);
+        Assert.Equal(1, StatisticsUtility.Load().upFloorCount);
+        Game.Do("click NextFloorButton");
+        Assert.False(ConfigUtility.IsEnableAutoGo());
+
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("\"次の階へ\"")), Game.Look);
+        Game.Do("click NextFloorButton");
+        Assert.True(Game.Until(() => Game.Look.Contains("FloorName: 3階"), 5), Game.Look);
+
+        data = Game.Prepare();
+        Game.Save(20, 0, 9);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.Contains("music: Boss", Game.Look);
+        Assert.DoesNotContain("NextFloorButton", Game.Look);
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("FloorName: 11階")), Game.Look);
+    }
+
+    [Fact]
+    public void EnteringFloorTwentyOneAsksForAReviewOnce()
+    {
+        var data = Game.Prepare();
+        Game.Save(20, 0, 19);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("楽しんでいただいていますか？")), Game.Look);
+        Game.Do("wait 1");
+        Assert.Equal("clicked 'ReviewYesButton'", Game.Do("click ReviewYesButton"));
+        Assert.True(Game.Until(() => Game.Look.Contains("リビュー"), 5), Game.Look);
+        Game.Do("wait 1");
+        Assert.Equal("clicked 'ReviewYesButton'", Game.Do("click ReviewYesButton"));
+        Assert.True(Game.Until(() => Engine.Output.Contains("[OpenURL] market://details?id=YOUR_ANDROID_PACKAGE_NAME"), 5));
+        Assert.True(Game.Until(() => Game.Look.Contains("FloorName: 21階"), 10), Game.Look);
+        Assert.True(FlagUtility.IsReviewSuggested1());
+    }
+
+    [Fact]
+    public void FinishingTheLastFloorGoesToRebirth()
+    {
+        var data = Game.Prepare();
+        Game.Save(40, 0, Scenes.FloorCount - 1);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Fighting.AttackUntil(() => Game.Find<RebirthSceneManager>() != null), Game.Look);
+        Assert.Equal(1, StatisticsUtility.Load().rebirthCount);
+        Assert.True(SaveDataUtility.Load().IsRebirthing);
+    }
+}
