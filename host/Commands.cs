@@ -129,8 +129,14 @@ public static class Commands
         }
         if (g.GetComponent<Button>() is Button button)
         {
-            text.AppendLine($"button [{g.name}] \"{Label(button)}\" {(Pressable(button) ? "pressable" : "not pressable")}");
+            var texts = button.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && t.color.a > 0.01f).Select(t => t.text);
+            var finger = button.GetComponentsInChildren<FingerView>().Any(f => f.GetComponent<Image>().enabled) ? " (finger)" : string.Empty;
+            text.AppendLine($"button [{g.name}] \"{string.Join(" | ", texts)}\" {(Pressable(button) ? "pressable" : "not pressable")}{finger}");
             return;
+        }
+        if (g.GetComponent<FingerView>() is FingerView pointer && pointer.GetComponent<Image>().enabled)
+        {
+            text.AppendLine($"finger: {g.name}");
         }
         if (g.GetComponent<Text>() is Text label && label.text.Length > 0 && label.color.a > 0.01f)
         {
