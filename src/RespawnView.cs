@@ -9,7 +9,7 @@ public class RespawnView : MonoBehaviour {
 	/// The sound setting is read on every call.
 	/// </summary>
 	public void PlaySound() {
-		if (SoundConfigUtility.IsEnableSound()) {
+		if (ConfigUtility.IsEnableSound()) {
 			GetComponent<AudioSource>().Play();
 		}
 	}

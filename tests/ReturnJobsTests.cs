@@ -106,8 +106,10 @@ public class ReturnJobsTests
         Game.Find<BgmManager>().PlayBattle();
         Game.Do("wait 0.1");
         Assert.Contains("music: Battle (volume 1.0)", Game.Look);
-        var attack = Game.Find<SeManager>().transform.Cast<Transform>().Single(t => t.name == "Attack").GetComponent<AudioSource>();
-        Assert.True(Fighting.AttackUntil(() => attack.isPlaying, 10));
+        var effects = Game.Find<SeManager>().GetComponentsInChildren<AudioSource>();
+        Assert.True(Fighting.AttackUntil(() => effects.Single(s => s.name == "Attack").isPlaying, 10));
+        Game.Do("click MenuButton");
+        Assert.True(effects.Single(s => s.name == "Decision").isPlaying);
 
         Game.Find<BgmManager>().PlayMain();
         Game.Do("wait 0.5");

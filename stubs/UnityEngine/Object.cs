@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null);
@@ -68,10 +66,6 @@ namespace UnityEngine
         private bool active = true;
 
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
