@@ -29,10 +29,7 @@ public class BattleJobsTests
     [Fact]
     public void AttacksKillMonstersForSoulPointsAndExperience()
     {
-        var data = Game.Prepare();
-        Game.Save(5);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(5);
         var player = Game.Find<Player>();
         var start = player.transform.position;
         Assert.True(Game.Until(() => Object.FindObjectsOfType<Monster>().Any(m => Vector3.Distance(m.transform.position, player.transform.position) < 0.8f), 10));
@@ -62,10 +59,7 @@ public class BattleJobsTests
         Assert.True(Game.Until(() => Game.Look.Contains("Attack: 10"), 3), Game.Look);
         Assert.Contains("Exp: 経験値 3/37", Game.Look);
 
-        data = Game.Prepare();
-        Game.Save(10);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(10);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 1")), Game.Look);
         Assert.Contains("Exp: 経験値 217/217", Game.Look);
         Assert.Equal(0, SaveDataUtility.Load().PlayerParameter.Exp);
@@ -78,10 +72,7 @@ public class BattleJobsTests
     [Fact]
     public void MonstersHitBackAndADeadHeroStartsOverOnFloorOne()
     {
-        var data = Game.Prepare();
-        Game.Save(2, 5, 1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(2, 5, 1);
         Assert.True(Game.Until(() => Game.Find<Player>().CurrentHp < 8, 20), Game.Look);
         Assert.True(Game.Until(() => Game.Look.Contains("負けてしまったのですね"), 60), Game.Look);
         Assert.Equal(1, StatisticsUtility.Load().deadCount);
@@ -95,10 +86,7 @@ public class BattleJobsTests
     [Fact]
     public void FloorsAdvanceByButtonOrAutomaticallyAndBossFloorsEndWithTheBoss()
     {
-        var data = Game.Prepare();
-        Game.Save(5);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(5);
         Assert.Equal("clicked 'NextFloorButton'", Game.Do("click NextFloorButton"));
         Assert.Contains("AutoText: AUTO ON", Game.Look);
         Assert.True(ConfigUtility.IsEnableAutoGo());
@@ -112,10 +100,7 @@ public class BattleJobsTests
         Game.Do("click NextFloorButton");
         Assert.True(Game.Until(() => Game.Look.Contains("FloorName: 3階"), 5), Game.Look);
 
-        data = Game.Prepare();
-        Game.Save(20, 0, 9);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(20, 0, 9);
         Assert.Contains("music: Boss", Game.Look);
         Assert.DoesNotContain("NextFloorButton", Game.Look);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("FloorName: 11階")), Game.Look);
@@ -124,10 +109,7 @@ public class BattleJobsTests
     [Fact]
     public void EnteringFloorTwentyOneAsksForAReviewOnce()
     {
-        var data = Game.Prepare();
-        Game.Save(20, 0, 19);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(20, 0, 19);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("楽しんでいただいていますか？")), Game.Look);
         Game.Do("wait 1");
         Assert.Equal("clicked 'ReviewYesButton'", Game.Do("click ReviewYesButton"));
@@ -142,10 +124,7 @@ public class BattleJobsTests
     [Fact]
     public void FinishingTheLastFloorGoesToRebirth()
     {
-        var data = Game.Prepare();
-        Game.Save(40, 0, Scenes.FloorCount - 1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(40, 0, Scenes.FloorCount - 1);
         Assert.True(Fighting.AttackUntil(() => Game.Find<RebirthSceneManager>() != null), Game.Look);
         Assert.Equal(1, StatisticsUtility.Load().rebirthCount);
         Assert.True(SaveDataUtility.Load().IsRebirthing);

@@ -10,10 +10,7 @@ public class DebugJobsTests
     [Fact]
     public void TheDebugMenuChangesTheBattleAndResetsEverything()
     {
-        var data = Game.Prepare();
-        Game.Save(1, 5);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(1, 5);
         Assert.Equal("pressed 'Open Debug Buttons'", Game.Do("gui Open Debug Buttons"));
         Game.Do("gui Double SP");
         Assert.Contains("SoulPoint: 魂P 10", Game.Look);
@@ -77,10 +74,7 @@ public class DebugJobsTests
     [Fact]
     public void ATapShowsAReactionThatGrowsAndGoes()
     {
-        var data = Game.Prepare();
-        Game.Save(1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(1);
         Game.Do("tap 540 1152");
         var reaction = Game.Find<TapReaction>();
         Assert.Equal(Camera.main.transform, reaction.transform.parent);

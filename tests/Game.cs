@@ -59,6 +59,18 @@ internal static class Game
     }
 
     /// <summary>
+    /// Starts the game on a save and runs until its floor's battle is on; returns the data folder.
+    /// </summary>
+    public static string Battle(int level, int soulPoint = 0, int floorIndex = 0, params long[] abilities)
+    {
+        var data = Prepare();
+        Save(level, soulPoint, floorIndex, abilities);
+        Start(data: data);
+        UntilBattle();
+        return data;
+    }
+
+    /// <summary>
     /// Runs until the battle of a floor has started and its first wave is out.
     /// </summary>
     public static BattleSceneManager UntilBattle(float seconds = 60)

@@ -13,10 +13,7 @@ public class RebirthJobsTests
     [Fact]
     public void SmashHitsHarderAndCoolsDown()
     {
-        var data = Game.Prepare();
-        Game.Save(2, 0, 2);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(2, 0, 2);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("pop-ups: 2")), Game.Look);
         Assert.Equal("clicked 'SmashButton'", Game.Do("click SmashButton"));
         Game.Do("wait 0.1");
@@ -29,10 +26,7 @@ public class RebirthJobsTests
     [Fact]
     public void TheRangeSkillHitsEveryMonsterAround()
     {
-        var data = Game.Prepare();
-        Game.Save(5, 0, 0, AbilityDefinition.SpecialAttackId1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(5, 0, 0, AbilityDefinition.SpecialAttackId1);
         Assert.DoesNotContain("[SmashButton]", Game.Look);
         Assert.Contains("[SmashButtonDouble]", Game.Look);
         Assert.True(Game.Until(() => Near(1.4f), 20), Game.Look);
@@ -46,10 +40,7 @@ public class RebirthJobsTests
     /// </summary>
     private static void RebirthFromTheMenu(int level, int soulPoint)
     {
-        var data = Game.Prepare();
-        Game.Save(level, soulPoint);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(level, soulPoint);
         foreach (var button in new[] { "MenuButton", "RebirthButton", "RebirthYesButton" })
         {
             Assert.Equal($"clicked '{button}'", Game.Do("click " + button));
@@ -61,10 +52,7 @@ public class RebirthJobsTests
     [Fact]
     public void RebirthAtTheCapIsConfirmedThenTheRebirthSceneOpens()
     {
-        var data = Game.Prepare();
-        Game.Save(10, 30);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(10, 30);
         Game.Do("click MenuButton");
         Game.Do("wait 0.3");
         Assert.Equal("clicked 'RebirthButton'", Game.Do("click RebirthButton"));
@@ -118,10 +106,7 @@ public class RebirthJobsTests
     [Fact]
     public void TheAbilityListShowsUnlearnedFirstWithTheirState()
     {
-        var data = Game.Prepare();
-        Game.Save(3, 280, 0, 0, 1000, 2000, 3000);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(3, 280, 0, 0, 1000, 2000, 3000);
         Game.Do("click MenuButton");
         Game.Do("wait 0.3");
         Game.Do("click AbilityListButton");

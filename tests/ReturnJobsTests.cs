@@ -46,10 +46,7 @@ public class ReturnJobsTests
     [Fact]
     public void PausingStopsTheBattleAndResumingReloadsTheFloor()
     {
-        var data = Game.Prepare();
-        Game.Save(5, 0, 1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(5, 0, 1);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("\"残り4体\"")), Game.Look);
         Assert.Equal("paused", Game.Do("pause"));
         Game.Do("wait 0.5");
@@ -66,10 +63,7 @@ public class ReturnJobsTests
     [Fact]
     public void SettingsSwitchTheSoundAndShowTheBuild()
     {
-        var data = Game.Prepare();
-        Game.Save(1);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        var data = Game.Battle(1);
         Game.Do("click MenuButton");
         Game.Do("wait 0.3");
         Assert.Equal("clicked 'SettingButton'", Game.Do("click SettingButton"));
@@ -98,10 +92,7 @@ public class ReturnJobsTests
     [Fact]
     public void MusicFollowsTheScenesWithoutRestartingAndEffectsPlay()
     {
-        var data = Game.Prepare();
-        Game.Save(5);
-        Game.Start(data: data);
-        Game.UntilBattle();
+        Game.Battle(5);
         Assert.True(Game.Until(() => Game.Look.Contains("music: Battle (volume 1.0)"), 2), Game.Look);
         Game.Find<BgmManager>().PlayBattle();
         Game.Do("wait 0.1");
