@@ -70,6 +70,17 @@ public class BattleJobsTests
     }
 
     [Fact]
+    public void DamageIsAtLeastOneOnBothSides()
+    {
+        Game.Battle(1, 0, 3, 0, 2000);
+        Assert.True(Fighting.AttackUntil(() => Object.FindObjectsOfType<Monster>().Any(m => m.CurrentHp == 10)), Game.Look);
+        Assert.Contains("pop-ups: 1", Game.Look);
+        var player = Game.Find<Player>();
+        Assert.True(Game.Until(() => player.CurrentHp < 14.5f, 10), Game.Look);
+        Assert.InRange(player.CurrentHp, 13.5f, 14.5f);
+    }
+
+    [Fact]
     public void MonstersHitBackAndADeadHeroStartsOverOnFloorOne()
     {
         Game.Battle(2, 5, 1);
@@ -109,7 +120,7 @@ public class BattleJobsTests
     [Fact]
     public void EnteringFloorTwentyOneAsksForAReviewOnce()
     {
-        Game.Battle(20, 0, 19);
+        var data = Game.Battle(20, 0, 19);
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("楽しんでいただいていますか？")), Game.Look);
         Game.Do("wait 1");
         Assert.Equal("clicked 'ReviewYesButton'", Game.Do("click ReviewYesButton"));
@@ -119,6 +130,14 @@ public class BattleJobsTests
         Assert.True(Game.Until(() => Engine.Output.Contains("[OpenURL] market://details?id=YOUR_ANDROID_PACKAGE_NAME"), 5));
         Assert.True(Game.Until(() => Game.Look.Contains("FloorName: 21階"), 10), Game.Look);
         Assert.True(FlagUtility.IsReviewSuggested1());
+        Assert.Null(Game.Do("quit"));
+
+        Game.Prepare(data);
+        Game.Save(20, 0, 19);
+        Game.Start(data: data);
+        Game.UntilBattle();
+        Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("FloorName: 21階") || Game.Look.Contains("楽しんで")), Game.Look);
+        Assert.DoesNotContain("楽しんで", Game.Look);
     }
 
     [Fact]

@@ -52,6 +52,11 @@ public class RebirthJobsTests
     [Fact]
     public void RebirthAtTheCapIsConfirmedThenTheRebirthSceneOpens()
     {
+        Game.Battle(9);
+        Game.Do("click MenuButton");
+        Game.Do("wait 0.3");
+        Assert.Equal("'RebirthButton' cannot be pressed now", Game.Do("click RebirthButton"));
+
         Game.Battle(10, 30);
         Game.Do("click MenuButton");
         Game.Do("wait 0.3");

@@ -31,6 +31,22 @@ public class ReturnJobsTests
     }
 
     [Fact]
+    public void ExperienceForTimeAwayIsCappedAtTwelveHoursAndNeverNegative()
+    {
+        foreach (var (hours, shown) in new[] { (30.0, "経験値125を得た!"), (-2.0, (string)null) })
+        {
+            var data = Game.Prepare();
+            var save = Game.Save(1);
+            save.LastUpdated = DateTime.Now.AddHours(-hours);
+            PlayerPrefs.SetString("SAVE_DATA", JsonUtility.ToJson(save));
+            PlayerPrefs.Save();
+            Game.Start(data: data);
+            Assert.Equal(shown != null, Game.Until(() => Game.Look.Contains("RespawnText: " + shown), 3));
+            Assert.Equal(shown == null ? 0 : 125, SaveDataUtility.Load().PlayerParameter.Exp);
+        }
+    }
+
+    [Fact]
     public void AnInterruptedRebirthResumesWithoutTheAdOffer()
     {
         var data = Game.Prepare();
