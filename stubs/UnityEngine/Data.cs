@@ -72,6 +72,8 @@ namespace UnityEngine
                     return new JsonArray(list.Cast<object>().Select(item => Write(item, ElementType(type))).ToArray());
                 case null when type == typeof(string):
                     return JsonValue.Create(string.Empty);
+                case null when typeof(IList).IsAssignableFrom(type):
+                    return new JsonArray();
             }
             var node = new JsonObject();
             value = value ?? Activator.CreateInstance(type, true);
@@ -209,10 +211,6 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled,
     }
 
     public struct Touch
