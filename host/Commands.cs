@@ -122,6 +122,11 @@ public static class Commands
             text.AppendLine($"hero HP {player.CurrentHp:0.#}/{bar.MaxValue:0} at {Place(g)}");
             return;
         }
+        if (g.GetComponent<TapReaction>() != null)
+        {
+            text.AppendLine($"tap reaction at ({g.transform.position.x:0.0}, {g.transform.position.y:0.0}), size {g.transform.localScale.x:0.00}");
+            return;
+        }
         if (g.GetComponent<AnimatingIndicator>() is AnimatingIndicator indicator)
         {
             text.AppendLine($"bar {g.name}: {indicator.Value:0.##}/{indicator.MaxValue:0.##}");
