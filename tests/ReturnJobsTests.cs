@@ -9,14 +9,23 @@ using Xunit;
 /// </summary>
 public class ReturnJobsTests
 {
+    /// <summary>
+    /// A data folder whose save was written that many hours ago.
+    /// </summary>
+    private static string SavedHoursAgo(double hours, int level, int soulPoint = 0, int floorIndex = 0)
+    {
+        var data = Game.Prepare();
+        var save = Game.Save(level, soulPoint, floorIndex);
+        save.LastUpdated = DateTime.Now.AddHours(-hours);
+        PlayerPrefs.SetString("SAVE_DATA", JsonUtility.ToJson(save));
+        PlayerPrefs.Save();
+        return data;
+    }
+
     [Fact]
     public void ComingBackAsksToUpdateGivesExperienceForTheTimeAwayAndResumesTheFloor()
     {
-        var data = Game.Prepare();
-        var save = Game.Save(1, 3, 2);
-        save.LastUpdated = DateTime.Now.AddHours(-6);
-        PlayerPrefs.SetString("SAVE_DATA", JsonUtility.ToJson(save));
-        PlayerPrefs.Save();
+        var data = SavedHoursAgo(6, 1, 3, 2);
         File.WriteAllText(Path.Combine(data, "RemoteSettings.json"), "{\"ANDROID_LATEST_RELEASED_VERSION_NAME\":\"1.1.0\"}");
         Game.Start(data: data);
         Game.Do("wait 1");
@@ -35,12 +44,7 @@ public class ReturnJobsTests
     {
         foreach (var (hours, shown) in new[] { (30.0, "経験値125を得た!"), (-2.0, (string)null) })
         {
-            var data = Game.Prepare();
-            var save = Game.Save(1);
-            save.LastUpdated = DateTime.Now.AddHours(-hours);
-            PlayerPrefs.SetString("SAVE_DATA", JsonUtility.ToJson(save));
-            PlayerPrefs.Save();
-            Game.Start(data: data);
+            Game.Start(data: SavedHoursAgo(hours, 1));
             Assert.Equal(shown != null, Game.Until(() => Game.Look.Contains("RespawnText: " + shown), 3));
             Assert.Equal(shown == null ? 0 : 125, SaveDataUtility.Load().PlayerParameter.Exp);
         }
