@@ -55,6 +55,8 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the player does for the first scene.</summary>
         public static void LoadScene(string name)
         {
+            // Assets are never found; dropping the earlier scenes' ones keeps the list from growing.
+            all.RemoveAll(g => g.transform.root.gameObject.asset);
             foreach (var root in SceneObjects().Where(g => g.transform.parent is null && !g.persistent).ToList())
             {
                 DestroyNow(root);
