@@ -64,8 +64,7 @@ public class AbilityReleaseAdapter : ScrollRectItemsAdapter8<AbilityListParams, 
         newOrRecycled.NameText.text = ability.Name;
         newOrRecycled.PointText.text = $"必要 魂P {ability.Point}";
 
-        // A learnable ability falls through both branches, so a recycled row keeps the sub text it
-        // had before.
+        // A learnable ability shows no sub text; it is cleared, as a recycled row may still hold one.
         if (ability.Released)
         {
             newOrRecycled.SubText.text = "習得済み";
@@ -73,6 +72,10 @@ public class AbilityReleaseAdapter : ScrollRectItemsAdapter8<AbilityListParams, 
         else if (ability.Releaseable == false)
         {
             newOrRecycled.SubText.text = "魂P 不足";
+        }
+        else
+        {
+            newOrRecycled.SubText.text = string.Empty;
         }
 
         var isReleasable = ability.Released == false && ability.Releaseable;

@@ -178,6 +178,11 @@ public class BgmManager : MonoBehaviour
         {
             audioSource.volume = volume;
             yield return new WaitForSeconds(0.1f);
+            // Another track was asked for meanwhile: its fade-out takes this source over.
+            if (audioSource != this.currentAudio)
+            {
+                yield break;
+            }
         }
         audioSource.volume = 1.0f;
     }
@@ -191,6 +196,11 @@ public class BgmManager : MonoBehaviour
         {
             audioSource.volume = volume;
             yield return new WaitForSeconds(0.1f);
+            // This track was asked for again meanwhile: its fade-in takes this source over.
+            if (audioSource == this.currentAudio)
+            {
+                yield break;
+            }
         }
         audioSource.volume = 0.0f;
         audioSource.Stop();

@@ -25,7 +25,7 @@ public class FadeInMessageView : MonoBehaviour
         // Matches the slide and fade, then holds 1.5 s.
         yield return new WaitForSeconds(beginDuration);
         yield return new WaitForSeconds(1.5f);
-        yield return canvasGroup.DOFade(0, 0.2f);
+        yield return canvasGroup.DOFade(0, 0.2f).WaitForCompletion();
 
         
     }

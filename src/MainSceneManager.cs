@@ -66,8 +66,10 @@ public class MainSceneManager : MonoBehaviour
         else
         {
             // The cover stays black while OnRestartGame runs. That coroutine ends by reloading the
-            // battle scene through OnNextFloor.
+            // battle scene through OnNextFloor, which sets Battle again; until then a second
+            // pause and resume start no second restart.
             battleSceneManager.Cover.color = Color.black;
+            this.sceneState = SceneState.None;
             this.StartCoroutine(this.OnRestartGame());
         }
     }
@@ -228,9 +230,10 @@ public class MainSceneManager : MonoBehaviour
         var battleSceneManager = FindObjectOfType<BattleSceneManager>();
 
         // Every end-of-battle handler clears all four events first, so a later event from the same
-        // battle cannot start a second transition.
+        // battle cannot start a second transition, nor a pause and resume restart the ended battle.
         Action clearListeners = () =>
         {
+            this.sceneState = SceneState.None;
             battleSceneManager.OnRebirth.RemoveAllListeners();
             battleSceneManager.OnFinishLevel.RemoveAllListeners();
             battleSceneManager.OnUpdate.RemoveAllListeners();
@@ -254,6 +257,9 @@ public class MainSceneManager : MonoBehaviour
 
             // フロア更新
             saveData.IncrementFloorIndex();
+            // Past the last floor the same save marks the rebirth, so a restart before the rebirth
+            // scene is up resumes the rebirth instead of loading a floor that does not exist.
+            saveData.IsRebirthing = saveData.FloorIndex >= monsterGroupList.Count;
             SaveDataUtility.Save(saveData);
 
             // 転生

@@ -179,6 +179,11 @@ public class Monster : MonoBehaviour
     {
         var position = this.transform.position;
         yield return this.transform.DOMove(player.transform.position, 0.1f).WaitForCompletion();
+        // Killed during the lunge: the death sequence moves it now, and a dead monster deals no hit.
+        if (currentHp <= 0)
+        {
+            yield break;
+        }
         if(ConfigUtility.IsEnableSound())
         {
             audioSource.volume = 0.5f;

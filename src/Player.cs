@@ -139,6 +139,8 @@ public class Player : MonoBehaviour
             navMeshAgent.ResetPath();
             navMeshAgent.CalculatePath(currentTarget.transform.position, p);
             navMeshAgent.SetPath(p);
+            // Stopped when the last target was reached; the hero walks to the new one.
+            navMeshAgent.isStopped = false;
         }
     }
 

@@ -49,7 +49,7 @@ public class PlayerParameter
             previousTotalSoulPoint = previousTotalSoulPoint,
             exp = exp,
             level = level,
-            releasedAbilityIdList = releasedAbilityIdList
+            releasedAbilityIdList = new List<long>(releasedAbilityIdList)
         };
     }
 

@@ -45,10 +45,11 @@ public class YesNoView : MonoBehaviour
         canvasGroup.interactable = true;
         canvasGroup.blocksRaycasts = true;
 
+        // Waits for the first click on either button, one made during the fade-in too. The flag
+        // listeners were registered earlier, so the flag is set by the time this resumes.
+        var clicked = Observable.Merge(yesButton.onClick.AsObservable(), noButton.onClick.AsObservable()).First().ToYieldInstruction();
         yield return canvasGroup.DOFade(1.0f, duration).WaitForCompletion();
-        // Waits for the first click on either button. The flag listeners were registered earlier,
-        // so the flag is set by the time this resumes.
-        yield return Observable.Merge(yesButton.onClick.AsObservable(), noButton.onClick.AsObservable()).First().ToYieldInstruction();
+        yield return clicked;
 
         canvasGroup.interactable = false;
         canvasGroup.blocksRaycasts = false;

@@ -6,7 +6,8 @@ public class TapReactionManager : MonoBehaviour {
     [SerializeField] private TapReaction tapReactionPrefab;
 
     private void Update() {
-        if (Input.GetMouseButtonDown(0)) {
+        // A touch is also reported as a mouse click; the touch loop below takes it.
+        if (Input.GetMouseButtonDown(0) && Input.touchCount == 0) {
             OnTap(Input.mousePosition);
         }
 

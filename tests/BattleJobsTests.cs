@@ -36,6 +36,7 @@ public class BattleJobsTests
         Assert.NotEqual(start, player.transform.position);
 
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 1")), Game.Look);
+        var firstKill = player.transform.position;
         Assert.Contains("\"残り4体\"", Game.Look);
         Assert.Contains("pop-ups: +2", Game.Look);
         var saved = SaveDataUtility.Load().PlayerParameter;
@@ -43,6 +44,8 @@ public class BattleJobsTests
 
         Assert.True(Fighting.AttackUntil(() => Game.Look.Contains("SoulPoint: 魂P 3")), Game.Look);
         Assert.True(Game.Until(() => Alive == 3, 5), Game.Look);
+        // The hero walks on to the next targets too, not only to the first.
+        Assert.True(Fighting.AttackUntil(() => Vector3.Distance(player.transform.position, firstKill) > 0.3f, 20), Game.Look);
     }
 
     [Fact]
@@ -143,9 +146,26 @@ public class BattleJobsTests
     [Fact]
     public void FinishingTheLastFloorGoesToRebirth()
     {
-        Game.Battle(40, 0, Scenes.FloorCount - 1);
-        Assert.True(Fighting.AttackUntil(() => Game.Find<RebirthSceneManager>() != null), Game.Look);
-        Assert.Equal(1, StatisticsUtility.Load().rebirthCount);
+        var data = Game.Battle(40, 0, Scenes.FloorCount - 1);
+        // Stops on the frame the last floor is saved as done, before the rebirth scene has started.
+        Assert.True(Game.Until(() =>
+        {
+            if (Engine.Frame % 10 == 0)
+            {
+                Game.Do("click AttackButton");
+            }
+            return SaveDataUtility.Load().FloorIndex == Scenes.FloorCount;
+        }), Game.Look);
         Assert.True(SaveDataUtility.Load().IsRebirthing);
+        Game.Do("pause");
+        Game.Do("resume");
+        Assert.DoesNotContain(Engine.Output, line => line.StartsWith("[Exception]"));
+        Assert.NotNull(Game.Find<RebirthSceneManager>());
+        Assert.Equal(1, StatisticsUtility.Load().rebirthCount);
+
+        // The app is killed there: the next start resumes the rebirth.
+        Game.Prepare(data);
+        Game.Start(data: data);
+        Assert.True(Game.Until(() => Game.Look.Contains("button [AbilityCell(Clone)]"), 40), Game.Look);
     }
 }

@@ -128,5 +128,13 @@ public class ReturnJobsTests
         Assert.Contains("music: Battle", Game.Look);
         Game.Do("wait 1");
         Assert.DoesNotContain("music: Battle", Game.Look);
+
+        // Back to the main music while its fade-out still runs: the fade-out ends, not the music.
+        Game.Find<BgmManager>().PlayBattle();
+        Game.Do("wait 0.3");
+        Game.Find<BgmManager>().PlayMain();
+        Game.Do("wait 1.5");
+        Assert.Contains("music: Main (volume 1.0)", Game.Look);
+        Assert.DoesNotContain("music: Battle", Game.Look);
     }
 }
