@@ -71,6 +71,18 @@ internal static class Game
     }
 
     /// <summary>
+    /// Starts the game on a save left in the rebirth scene, with the given level, soul points and abilities.
+    /// </summary>
+    public static void Rebirthing(int level, int soulPoint, params long[] abilities)
+    {
+        var data = Prepare();
+        var save = Save(level, soulPoint, 0, abilities);
+        save.IsRebirthing = true;
+        SaveDataUtility.Save(save);
+        Start(data: data);
+    }
+
+    /// <summary>
     /// Runs until the battle of a floor has started and its first wave is out.
     /// </summary>
     public static BattleSceneManager UntilBattle(float seconds = 60)

@@ -108,11 +108,7 @@ public class RebirthJobsTests
         Assert.False(SaveDataUtility.Load().IsRebirthing);
 
         // A release that moves a learnable ability into a row that read "魂P 不足".
-        var data = Game.Prepare();
-        var save = Game.Save(10, 5250, 0, 0, 1, 2, 1000, 1001, 1002, 2000, 2001, 2002, 3000, 3001, 3002, 4000, 5000, 6000);
-        save.IsRebirthing = true;
-        SaveDataUtility.Save(save);
-        Game.Start(data: data);
+        Game.Rebirthing(10, 5250, 0, 1, 2, 1000, 1001, 1002, 2000, 2001, 2002, 3000, 3001, 3002, 4000, 5000, 6000);
         Assert.True(Game.Until(() => Game.Look.Contains("button [AbilityCell(Clone)] \"HP +100"), 40), Game.Look);
         Game.Do("wait 1");
         Assert.Equal("clicked 'HP +100'", Game.Do("click HP +100"));

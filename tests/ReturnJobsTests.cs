@@ -53,11 +53,7 @@ public class ReturnJobsTests
     [Fact]
     public void AnInterruptedRebirthResumesWithoutTheAdOffer()
     {
-        var data = Game.Prepare();
-        var save = Game.Save(10, 80);
-        save.IsRebirthing = true;
-        SaveDataUtility.Save(save);
-        Game.Start(data: data);
+        Game.Rebirthing(10, 80);
         Assert.True(Game.Until(() => Game.Look.Contains("button [AbilityCell(Clone)] \"HP +10"), 40), Game.Look);
         Assert.DoesNotContain("2倍", string.Join("\n", Engine.Output) + Game.Look);
         Assert.DoesNotContain("AdsYesButton", Game.Look);
