@@ -81,8 +81,8 @@ public class MainSceneManager : MonoBehaviour
         var magnification = 0.0;
         // Offline gain is capped at 12 hours. The ratio is elapsed time over 12h, clamped to 1, so
         // 3 hours gives 0.25.
-        var oneDayDuration = TimeSpan.FromHours(12.0);
-        if (duration > oneDayDuration)
+        var halfDayDuration = TimeSpan.FromHours(12.0);
+        if (duration > halfDayDuration)
         {
             magnification = 1.0;
         }
@@ -90,7 +90,7 @@ public class MainSceneManager : MonoBehaviour
         {
             // A negative duration (clock moved back) gives a negative ratio and negative
             // experience. The caller skips that because it checks for > 0.
-            magnification = duration.TotalMilliseconds / oneDayDuration.TotalMilliseconds;
+            magnification = duration.TotalMilliseconds / halfDayDuration.TotalMilliseconds;
         }
 
         // レベル

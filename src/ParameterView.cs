@@ -66,9 +66,9 @@ public class ParameterView : MonoBehaviour
         hpAditionalText.text = string.Format("+{0}", hpDiff.ToString());
 
         var duration = 0.15f;
-        // Integer division happens before the cast. A 1080-pixel-high screen gives 8 units, and
-        // any screen under 128 pixels gives no movement.
-        var move = ((float)(Screen.height / 128)) * Vector3.up;
+        // Integer division: a 1080-pixel-high screen gives 8 units, and any screen under 128
+        // pixels gives no movement.
+        var move = (Screen.height / 128) * Vector3.up;
 
         // The labels start below their resting place, then slide back up while fading in from
         // clear to their original colour.

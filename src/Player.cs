@@ -307,11 +307,10 @@ public class Player : MonoBehaviour
         }
         else if (attackTarget != null)
         {
-            var baseValue = attackValue;
-            var sa = specialAttacking0 ?
-                Mathf.FloorToInt(specialAttack0Times * baseValue) :
-                baseValue;
-            attackTarget.Damage(sa, transform.position);
+            var attack = specialAttacking0 ?
+                Mathf.FloorToInt(specialAttack0Times * attackValue) :
+                attackValue;
+            attackTarget.Damage(attack, transform.position);
             FindObjectOfType<SeManager>().PlayAttack();
         }
         specialAttacking0 = false;
