@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 5: first launch, fighting, levelling up, death and floor progress, run from the host.
+/// First launch, fighting, levelling up, death and floor progress, run from the host.
 /// </summary>
 public class BattleJobsTests
 {

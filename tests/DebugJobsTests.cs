@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 17: the debug menu, the debug scenes, the tap reaction and the attack hint.
+/// The debug menu, the debug scenes, the tap reaction and the attack hint.
 /// </summary>
 public class DebugJobsTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 to 9: the special skills, rebirth at the level cap, the rebirth scene and the ability list.
+/// The special skills, rebirth at the level cap, the rebirth scene and the ability list.
 /// </summary>
 public class RebirthJobsTests
 {

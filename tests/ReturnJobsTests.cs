@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 to 13: coming back, pausing, the settings and the music and effects.
+/// Coming back, pausing, the settings and the music and effects.
 /// </summary>
 public class ReturnJobsTests
 {
